@@ -17,7 +17,7 @@ public class BorderScript : MonoBehaviour
             _gamemanager.FirstBomb = false;
             _gamemanager.SecondBomb = false;
             _gamemanager.ThirdBomb = false;
-            _gamemanager.bombUsed = false;
+            _gamemanager.bombUsed = true;
         }
         if (incoming.collider.name.Contains("Stickman"))
         {

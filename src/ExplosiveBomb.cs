@@ -72,14 +72,14 @@ public class ExplosiveBomb : MonoBehaviour
     }
 
     /// <summary>
-    /// This runs however the bomb is removed, so the bomb flags are always cleared.
+    /// This runs however the bomb is removed, so the bomb flags are always cleared and bombUsed set.
     /// </summary>
     void OnDestroy()
     {
         gameManager.FirstBomb = false;
         gameManager.SecondBomb = false;
         gameManager.ThirdBomb = false;
-        gameManager.bombUsed = false;
+        gameManager.bombUsed = true;
     }
 
     public void Explode()

@@ -37,13 +37,13 @@ public class MetalBomb : MonoBehaviour
 
     /// <summary>
     /// Clears the bomb selection when this bomb is gone, so the launch buttons hide until the
-    /// player picks a type again.
+    /// player picks a type again, and marks the bomb used for the loss check.
     /// </summary>
     private void OnDestroy()
     {
         gameManager.FirstBomb = false;
         gameManager.SecondBomb = false;
         gameManager.ThirdBomb = false;
-        gameManager.bombUsed = false;
+        gameManager.bombUsed = true;
     }
 }

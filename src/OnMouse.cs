@@ -72,26 +72,26 @@ public class OnMouse : MonoBehaviour
             HUDUI.SetActive(false);
             PauseUI.SetActive(false);
             LoosePannel.SetActive(false);
-            _gamemanager.GameWin = true;
-            // Invoke is scheduled on every frame until the panel opens, so ShowWin can run more
-            // than once.
-            if(!WinPannel.activeSelf)
+            // Scheduled only on the frame the win is first seen, so ShowWin runs once.
+            if(!_gamemanager.GameWin)
             Invoke("ShowWin", 1);
+            _gamemanager.GameWin = true;
         }
         // Lose needs no enemies killed yet... more precisely: enemies still left, every stock at
         // zero, no win, and bombUsed set; bombUsed is cleared on launch and set again when
-        // MetalBomb is destroyed, so the last bomb must finish before losing.
+        // the bomb is destroyed, so the last bomb must finish before losing.
         if (_gamemanager.enemyenescene > 0 && _gamemanager.currentFirstBombs <= 0 &&
             _gamemanager.currentsecondBombs <= 0 && _gamemanager.currentthirdBombs <= 0
              && !_gamemanager.GameWin && _gamemanager.bombUsed)
         {
             HUDUI.SetActive(false);
             PauseUI.SetActive(false);
+            // This block runs every frame while its condition holds, so the interstitial is
+            // called only on the frame the panel opens.
+            if (!LoosePannel.activeSelf)
+            AdMobManager._AdMobInstance.showInterstitial();
             LoosePannel.SetActive(true);
             WinPannel.SetActive(false);
-            // This block runs every frame while its condition holds, so showInterstitial is called
-            // repeatedly.
-            AdMobManager._AdMobInstance.showInterstitial();
         }
 
         if (_gamemanager._camerapos == CameraPosition.Left || _gamemanager._camerapos == CameraPosition.Right)
