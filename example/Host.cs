@@ -332,7 +332,6 @@ public class Host
         var blast = bomb.AddComponent<CircleCollider2D>();
         var ignition = bomb.AddComponent<CircleCollider2D>();
         blast.isTrigger = ignition.isTrigger = true;
-        blast.radius = 3;
         bomb.AddComponent<DistanceJoint2D>();
         bomb.AddComponent<LineRenderer>();
         bomb.AddComponent<Bomb>();

@@ -5,9 +5,9 @@ using System;
 
 namespace UnityEngine
 {
-    public enum RigidbodyType2D { Dynamic, Kinematic, Static }
+    public enum RigidbodyType2D { Dynamic, Kinematic }
 
-    public enum ForceMode2D { Force, Impulse }
+    public enum ForceMode2D { Force }
 
     /// <summary>
     /// A Dynamic body moves by its velocity each physics step; nothing else moves it.
@@ -20,10 +20,9 @@ namespace UnityEngine
         public float mass = 1f;
 
         /// <summary>
-        /// Force changes the velocity by force / mass times the physics step, Impulse by force / mass.
+        /// Force changes the velocity by force / mass times the physics step.
         /// </summary>
-        public void AddForce(Vector2 force, ForceMode2D mode) =>
-            velocity += force * ((mode == ForceMode2D.Force ? Time.fixedDeltaTime : 1f) / mass);
+        public void AddForce(Vector2 force, ForceMode2D mode) => velocity += force * (Time.fixedDeltaTime / mass);
     }
 
     public class Collider2D : Behaviour
@@ -33,7 +32,6 @@ namespace UnityEngine
 
     public class CircleCollider2D : Collider2D
     {
-        public float radius = 0.5f;
     }
 
     public class PointEffector2D : Behaviour

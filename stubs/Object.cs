@@ -24,7 +24,10 @@ namespace UnityEngine
         public static bool operator !=(Object a, Object b) => !(a == b);
         public static implicit operator bool(Object o) => o != null;
 
-        public static void Destroy(Object obj, float t = 0f) => Engine.Destroy((obj as Component)?.gameObject ?? (GameObject)obj, t);
+        /// <summary>
+        /// The scripts destroy game objects only, so only those are taken.
+        /// </summary>
+        public static void Destroy(Object obj, float t = 0f) => Engine.Destroy((GameObject)obj, t);
         public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object => Engine.Instantiate(original, position, rotation);
         public static void DontDestroyOnLoad(Object target) => ((target as Component)?.gameObject ?? (GameObject)target).kept = true;
         public static T FindObjectOfType<T>() where T : Object => (T)FindObjectOfType(typeof(T));
