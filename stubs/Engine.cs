@@ -241,7 +241,11 @@ namespace UnityEngine
             return value;
         }
 
-        static IEnumerable<T> Working<T>() =>
+        /// <summary>
+        /// Components of type T on active objects of the loaded scenes; a behaviour must also be
+        /// enabled.
+        /// </summary>
+        internal static IEnumerable<T> Working<T>() =>
             Objects().Where(g => g.activeInHierarchy).SelectMany(g => g.components).OfType<T>()
                 .Where(c => c is not Behaviour b || b.enabled).ToList();
 

@@ -36,9 +36,7 @@ namespace UnityEngine
         /// The first component of that type on an active object of the loaded scenes; a behaviour
         /// must also be enabled.
         /// </summary>
-        public static Object FindObjectOfType(System.Type type) =>
-            Engine.Objects().Where(g => g.activeInHierarchy).SelectMany(g => g.components)
-                .FirstOrDefault(c => type.IsInstanceOfType(c) && (c is not Behaviour b || b.enabled));
+        public static Object FindObjectOfType(System.Type type) => Engine.Working<Component>().FirstOrDefault(type.IsInstanceOfType);
     }
 
     public sealed class GameObject : Object
