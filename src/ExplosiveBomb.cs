@@ -88,7 +88,9 @@ public class ExplosiveBomb : MonoBehaviour
         pointEffector.enabled = true;
         ExplosionRadiusCollider.enabled = true;
         Instantiate(gameManager.ExplosionEffect, transform.position, Quaternion.identity);
-        Destroy(gameObject);
+        // The same short delay as after a stickman hit keeps the enabled effector alive for the
+        // blast to push.
+        Destroy(gameObject, 0.1f);
         
     }
 

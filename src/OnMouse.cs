@@ -235,9 +235,10 @@ public class OnMouse : MonoBehaviour
     }
     public void SelectBombs(int t)
     {
+        // PressButton1 also shows on Level2, so it hides on every level.
+        PressButton1.SetActive(false);
         if (SceneManager.GetActiveScene().name == "Level1")
         {
-            PressButton1.SetActive(false);
             PressButton2.SetActive(true);
         }
         // Exactly one selection flag is true for t from 1 to 3; any other value clears all three.

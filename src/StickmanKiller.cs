@@ -26,7 +26,7 @@ public class StickmanKiller : MonoBehaviour
         }
 
         if (incoming.collider.name.Contains("Glass")
-            && GetComponent<Rigidbody2D>().angularVelocity > 5)
+            && Mathf.Abs(GetComponent<Rigidbody2D>().angularVelocity) > 5)
         {
             SoundControl._soundControl.Play("Shatter");
             Destroy(incoming.gameObject);

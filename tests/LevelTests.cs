@@ -139,6 +139,8 @@ public class LevelTests
         Assert.False(Gone("Glass"));
         Do("hit Blade Stickman2Head", "push Blade 0 0 10", "hit Blade Glass", "wait 0.1");
         Assert.True(Gone("Stickman2Head") && Gone("Glass"));
+        Do("click Pause", "click Restart", "wait 0.1", "push Blade 0 0 -10", "hit Blade Glass", "wait 0.1");
+        Assert.True(Gone("Glass"));
     }
 
     [Fact]
@@ -166,7 +168,9 @@ public class LevelTests
         Assert.False(manager.TrackBomb || manager.FirstBomb);
 
         Throw(2);
-        Do("wait 4.1");
+        Do("wait 4.05");
+        Assert.True(host.Find("Bomb(Clone)").GetComponent<PointEffector2D>().enabled);
+        Do("wait 0.1");
         Assert.True(Gone("Bomb(Clone)"));
         Assert.False(Gone("ExplosionEffect(Clone)"));
     }
