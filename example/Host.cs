@@ -135,7 +135,7 @@ public class Host
         var line = $"[{SceneManager.GetActiveScene().name}] showing: {string.Join(" ", ui.Where(Showing).Select(g => g.name))}";
         var mouse = UnityEngine.Object.FindObjectOfType<OnMouse>();
         if (mouse != null)
-            line += $" | bombs {mouse.bomb1.text} {mouse.bomb2.text} {mouse.bomb3.text} | enemies {mouse._gamemanager.enemyenescene}" +
+            line += $" | bombs {mouse.bomb1.text} {mouse.bomb2.text} {mouse.bomb3.text} | enemies {mouse._gamemanager.enemiesInScene}" +
                 $" | camera x {mouse._gamemanager.thisCamera.position.x:0.00}";
         return line;
     }

@@ -10,7 +10,7 @@ public class Enemy : MonoBehaviour
         if (forCount == true)
         {
             forCount = false;
-            FindObjectOfType<GameManager>().enemyenescene--; 
+            FindObjectOfType<GameManager>().enemiesInScene--; 
         }
     }
     

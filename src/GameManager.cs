@@ -50,7 +50,7 @@ public class GameManager : MonoBehaviour
     /// Count of objects tagged "Zombie" when the scene starts; OnMouse declares the win once this
     /// reaches zero or below.
     /// </summary>
-    public int enemyenescene;
+    public int enemiesInScene;
 
     public bool TrackBomb;
 
@@ -60,7 +60,7 @@ public class GameManager : MonoBehaviour
         // Random.Range returns 0 and the index throws.
         Bg.sprite = bgs[UnityEngine.Random.Range(0, bgs.Length)];
         // Counted once here, so enemies spawned later are not included.
-        enemyenescene = GameObject.FindGameObjectsWithTag("Zombie").Length;
+        enemiesInScene = GameObject.FindGameObjectsWithTag("Zombie").Length;
 
         currentFirstBombs = levelBombs[SceneManager.GetActiveScene().buildIndex].SimpleBomb;
         currentsecondBombs = levelBombs[SceneManager.GetActiveScene().buildIndex].Explosive;

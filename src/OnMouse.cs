@@ -67,7 +67,7 @@ public class OnMouse : MonoBehaviour
             Bomb3.GetComponent<Button>().enabled = true;
         }
 
-        if (_gamemanager.enemyenescene <= 0)
+        if (_gamemanager.enemiesInScene <= 0)
         {
             HUDUI.SetActive(false);
             PauseUI.SetActive(false);
@@ -80,7 +80,7 @@ public class OnMouse : MonoBehaviour
         // Lose needs no enemies killed yet... more precisely: enemies still left, every stock at
         // zero, no win, and bombUsed set; bombUsed is cleared on launch and set again when
         // the bomb is destroyed, so the last bomb must finish before losing.
-        if (_gamemanager.enemyenescene > 0 && _gamemanager.currentFirstBombs <= 0 &&
+        if (_gamemanager.enemiesInScene > 0 && _gamemanager.currentFirstBombs <= 0 &&
             _gamemanager.currentsecondBombs <= 0 && _gamemanager.currentthirdBombs <= 0
              && !_gamemanager.GameWin && _gamemanager.bombUsed)
         {
