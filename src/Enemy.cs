@@ -7,7 +7,7 @@ public class Enemy : MonoBehaviour
     private void LateUpdate()
     {
         // The flag is cleared before the decrement, so each kill lowers the count exactly once.
-        if (forCount == true)
+        if (forCount)
         {
             forCount = false;
             FindObjectOfType<GameManager>().enemiesInScene--; 

@@ -21,6 +21,6 @@ public class LoadingUi : MonoBehaviour
     void Update()
     {
         // Rotates 90 degrees per second, so one full turn takes 4 seconds.
-        RollingUI.transform.Rotate(0, 0, (90) * Time.deltaTime);
+        RollingUI.transform.Rotate(0, 0, 90 * Time.deltaTime);
     }
 }

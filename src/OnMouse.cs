@@ -242,9 +242,9 @@ public class OnMouse : MonoBehaviour
             PressButton2.SetActive(true);
         }
         // Exactly one selection flag is true for t from 1 to 3; any other value clears all three.
-        _gamemanager.FirstBomb = t == 1 ? true : false;
-        _gamemanager.SecondBomb = t == 2 ? true : false;
-        _gamemanager.ThirdBomb = t == 3 ? true : false;
+        _gamemanager.FirstBomb = t == 1;
+        _gamemanager.SecondBomb = t == 2;
+        _gamemanager.ThirdBomb = t == 3;
         Select1.SetActive(_gamemanager.FirstBomb);
         Select2.SetActive(_gamemanager.SecondBomb);
         Select3.SetActive(_gamemanager.ThirdBomb);
