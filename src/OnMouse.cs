@@ -77,7 +77,7 @@ public class OnMouse : MonoBehaviour
             Invoke("ShowWin", 1);
             _gamemanager.GameWin = true;
         }
-        // Lose needs no enemies killed yet... more precisely: enemies still left, every stock at
+        // Lose needs enemies still left, every stock at
         // zero, no win, and bombUsed set; bombUsed is cleared on launch and set again when
         // the bomb is destroyed, so the last bomb must finish before losing.
         if (_gamemanager.enemiesInScene > 0 && _gamemanager.currentFirstBombs <= 0 &&

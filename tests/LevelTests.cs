@@ -3,7 +3,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// The level's jobs, driven through the example's scenes, taps and collisions on Level1, whose
+/// Level play, driven through the example's scenes, taps and collisions on Level1, whose
 /// stock is one bomb of each type against two stickmen.
 /// </summary>
 public class LevelTests

@@ -5,7 +5,7 @@ using Xunit;
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
 /// <summary>
-/// The menu's jobs, driven through the example's scenes and taps.
+/// The menu, driven through the example's scenes and taps.
 /// </summary>
 public class MenuTests
 {
